@@ -1,0 +1,55 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class ExperienceController : MonoBehaviour
+{
+	private static ExperienceController instance;
+	public List<EntityExperience> experienceHoarders = new List<EntityExperience> ();
+	private bool shouldCountExperience;
+
+	public static ExperienceController Instance {
+		get {
+			return instance;
+		}
+	}
+
+	void Awake ()
+	{
+		if (instance == null) {
+			instance = this;
+		}
+		startCountingExperience ();
+	}
+
+	private void startCountingExperience ()
+	{
+		// The first award comes 20 s after Awake, then one every 20 s. Counting starts off, so
+		// nothing is given until countExperience is called.
+		InvokeRepeating ("addExperience", 20f, 20f);
+	}
+
+	public void pauseCountingExperience ()
+	{
+		shouldCountExperience = false;
+	}
+
+	public void countExperience ()
+	{
+		shouldCountExperience = true;
+	}
+
+	public void addSubscriber (EntityExperience entityExperience)
+	{
+		// There is no duplicate check, so an entity added twice gets 160 per tick.
+		experienceHoarders.Add (entityExperience);
+	}
+
+	private void addExperience ()
+	{
+		if (shouldCountExperience) {
+			foreach (EntityExperience entityExperience in experienceHoarders) {
+				entityExperience.addExperience (80);
+			}
+		}
+	}
+}
