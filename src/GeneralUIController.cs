@@ -176,7 +176,7 @@ public class GeneralUIController : MonoBehaviour
             Instance.startText.gameObject.SetActive(false);
             Gameplay.Instance.resumeGame();
         }
-        else if (Gameplay.Instance.CurrentGameState == Gameplay.GameState.InGame && Input.GetKeyDown(KeyCode.Escape))
+        else if (Gameplay.Instance.CurrentGameState == Gameplay.GameState.Playing && Input.GetKeyDown(KeyCode.Escape))
         {
             showMenu();
         }

@@ -1,0 +1,6 @@
+/// <summary>
+/// The pool of big explosions under /Buffers/BigExplosionsBuffer.
+/// </summary>
+public class BigExplosionsBuffer : GameObjectsBuffer<BigExplosionsBuffer>
+{
+}
