@@ -33,6 +33,7 @@ namespace UnityEngine
 		static readonly List<Invocation> invocations = new List<Invocation> ();
 		static readonly List<Routine> routines = new List<Routine> ();
 		static readonly List<KeyValuePair<Object, double>> toDestroy = new List<KeyValuePair<Object, double>> ();
+		static readonly Dictionary<Type, object> activeComponents = new Dictionary<Type, object> ();
 		static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo> ();
 		static bool building;
 		static int pendingScene = -1;
@@ -104,7 +105,7 @@ namespace UnityEngine
 			Input.BeginFrame ();
 			StartPending ();
 			float scaled = seconds * Time.timeScale;
-			Time.time += scaled;
+			Time.now += scaled;
 			fixedTimeLeft += scaled;
 			while (fixedTimeLeft >= Time.fixedDeltaTime - 1e-6) {
 				fixedTimeLeft -= Time.fixedDeltaTime;
@@ -190,6 +191,7 @@ namespace UnityEngine
 
 		internal static void AddRoot (GameObject gameObject)
 		{
+			Changed ();
 			if (!roots.Contains (gameObject)) {
 				roots.Add (gameObject);
 			}
@@ -197,6 +199,7 @@ namespace UnityEngine
 
 		internal static void RemoveRoot (GameObject gameObject)
 		{
+			Changed ();
 			roots.Remove (gameObject);
 		}
 
@@ -224,10 +227,21 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Any change to the scene's tree drops the cached lists of active components.</summary>
+		internal static void Changed ()
+		{
+			activeComponents.Clear ();
+		}
+
+		/// <summary>The active components of a type in hierarchy order; a list that is never changed, so safe to go through.</summary>
 		internal static List<T> ActiveComponents<T> () where T : Component
 		{
+			object cached;
+			if (activeComponents.TryGetValue (typeof(T), out cached)) {
+				return (List<T>)cached;
+			}
 			List<T> result = new List<T> ();
-			foreach (GameObject root in roots.ToArray ()) {
+			foreach (GameObject root in roots) {
 				foreach (GameObject gameObject in Hierarchy (root, true)) {
 					foreach (Component component in gameObject.components) {
 						if (component is T && !component.destroyed) {
@@ -236,6 +250,7 @@ namespace UnityEngine
 					}
 				}
 			}
+			activeComponents [typeof(T)] = result;
 			return result;
 		}
 
@@ -324,7 +339,7 @@ namespace UnityEngine
 
 		internal static void AddInvoke (MonoBehaviour target, string method, float time, float repeatRate)
 		{
-			invocations.Add (new Invocation { target = target, method = method, due = Time.time + time, repeatRate = repeatRate });
+			invocations.Add (new Invocation { target = target, method = method, due = Time.now + time, repeatRate = repeatRate });
 		}
 
 		/// <summary>Due invocations in scaled time; they go on while the object is inactive.</summary>
@@ -334,7 +349,7 @@ namespace UnityEngine
 				invocations.RemoveAll (i => i.target.destroyed);
 				Invocation next = null;
 				foreach (Invocation invocation in invocations) {
-					if (invocation.due <= Time.time + 1e-6 && (next == null || invocation.due < next.due)) {
+					if (invocation.due <= Time.now + 1e-4 && (next == null || invocation.due < next.due)) {
 						next = invocation;
 					}
 				}
@@ -373,7 +388,7 @@ namespace UnityEngine
 				routine.wait = routine.body.Current;
 				routine.frame = frameCount;
 				if (routine.wait is WaitForSeconds) {
-					routine.resumeAt = Time.time + ((WaitForSeconds)routine.wait).seconds;
+					routine.resumeAt = Time.now + ((WaitForSeconds)routine.wait).seconds;
 				}
 			}
 			return goesOn;
@@ -383,7 +398,7 @@ namespace UnityEngine
 		{
 			foreach (Routine routine in routines.ToArray ()) {
 				bool due = routine.wait is WaitForEndOfFrame
-					|| (routine.wait is WaitForSeconds ? Time.time >= routine.resumeAt - 1e-6 : routine.frame < frameCount);
+					|| (routine.wait is WaitForSeconds ? Time.now >= routine.resumeAt - 1e-4 : routine.frame < frameCount);
 				if (routine.owner.destroyed || !due) {
 					continue;
 				}
@@ -396,13 +411,13 @@ namespace UnityEngine
 
 		internal static void ScheduleDestroy (Object obj, float seconds)
 		{
-			toDestroy.Add (new KeyValuePair<Object, double> (obj, Time.time + seconds));
+			toDestroy.Add (new KeyValuePair<Object, double> (obj, Time.now + seconds));
 		}
 
 		static void DestroyDue ()
 		{
 			foreach (KeyValuePair<Object, double> entry in toDestroy.ToArray ()) {
-				if (entry.Value <= Time.time + 1e-6) {
+				if (entry.Value <= Time.now + 1e-4) {
 					toDestroy.Remove (entry);
 					DestroyNow (entry.Key);
 				}
@@ -414,6 +429,7 @@ namespace UnityEngine
 			if (obj.destroyed) {
 				return;
 			}
+			Changed ();
 			Component component = obj as Component;
 			if (component != null && !(component is Transform)) {
 				component.destroyed = true;
@@ -446,7 +462,8 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		public static float time { get; internal set; }
+		internal static double now;
+		public static float time { get { return (float)now; } }
 		public static float deltaTime { get; internal set; }
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get { return 0.02f; } }

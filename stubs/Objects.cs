@@ -42,6 +42,7 @@ namespace UnityEngine
 			}
 			clone.transform.position = position;
 			clone.transform.rotation = rotation;
+			Engine.Changed ();
 			if (clone.activeSelf) {
 				Engine.Activate (clone);
 			}
@@ -147,6 +148,7 @@ namespace UnityEngine
 			Component component = (Component)Activator.CreateInstance (type, true);
 			component.gameObject = this;
 			components.Add (component);
+			Engine.Changed ();
 			if (component is MonoBehaviour && Engine.GetsMessages (this)) {
 				Engine.Wake ((MonoBehaviour)component);
 			}
@@ -170,6 +172,7 @@ namespace UnityEngine
 			}
 			bool wasActive = activeInHierarchy;
 			activeSelf = value;
+			Engine.Changed ();
 			if (!wasActive && activeInHierarchy) {
 				Engine.Activate (this);
 			} else if (wasActive && !activeInHierarchy) {
@@ -258,6 +261,7 @@ namespace UnityEngine
 				Engine.RemoveRoot (gameObject);
 			}
 			parentTransform = newParent;
+			Engine.Changed ();
 			if (newParent != null) {
 				newParent.children.Add (this);
 				gameObject.isPrefab = newParent.gameObject.isPrefab;

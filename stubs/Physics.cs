@@ -51,34 +51,44 @@ namespace UnityEngine
 		internal static void Step (float step)
 		{
 			List<Collider> colliders = Engine.ActiveComponents<Collider> ();
+			Bounds[] boxes = new Bounds[colliders.Count];
+			for (int i = 0; i < boxes.Length; i++) {
+				boxes [i] = colliders [i].bounds;
+			}
 			HashSet<KeyValuePair<Collider, Collider>> touchingNow = new HashSet<KeyValuePair<Collider, Collider>> ();
 			foreach (Rigidbody body in Engine.ActiveComponents<Rigidbody> ()) {
 				if (body.destroyed || !body.gameObject.activeInHierarchy) {
 					continue;
 				}
 				Vector3 delta = body.velocity * step;
+				List<int> own = new List<int> ();
+				for (int i = 0; i < boxes.Length; i++) {
+					if (colliders [i].transform.IsChildOf (body.transform)) {
+						own.Add (i);
+					}
+				}
 				List<KeyValuePair<Collider, Collider>> hits = new List<KeyValuePair<Collider, Collider>> ();
 				bool blocked = false;
-				foreach (Collider own in colliders) {
-					if (!own.transform.IsChildOf (body.transform)) {
-						continue;
-					}
-					Bounds moved = new Bounds (own.bounds.center + delta, own.size);
-					foreach (Collider other in colliders) {
-						if (other.transform.IsChildOf (body.transform) || other.destroyed || !moved.Intersects (other.bounds)) {
+				foreach (int i in own) {
+					Bounds moved = new Bounds (boxes [i].center + delta, boxes [i].size);
+					for (int j = 0; j < boxes.Length; j++) {
+						if (own.Contains (j) || colliders [j].destroyed || !moved.Intersects (boxes [j])) {
 							continue;
 						}
-						hits.Add (new KeyValuePair<Collider, Collider> (own, other));
-						blocked |= !own.bounds.Intersects (other.bounds);
+						hits.Add (new KeyValuePair<Collider, Collider> (colliders [i], colliders [j]));
+						blocked |= !boxes [i].Intersects (boxes [j]);
 					}
 				}
 				if (!blocked) {
 					body.transform.position += delta;
+					foreach (int i in own) {
+						boxes [i].center += delta;
+					}
 				}
 				foreach (KeyValuePair<Collider, Collider> hit in hits) {
 					string message = touching.Contains (hit) ? "OnCollisionStay" : "OnCollisionEnter";
 					touchingNow.Add (hit);
-					Vector3 normal = ContactNormal (hit.Key.bounds, hit.Value.bounds, delta);
+					Vector3 normal = ContactNormal (hit.Key.bounds, hit.Value.bounds, blocked ? delta : Vector3.zero);
 					Tell (hit.Key, hit.Value, normal, message);
 					Tell (hit.Value, hit.Key, -normal, message);
 				}
@@ -145,20 +155,20 @@ namespace UnityEngine
 		static float Entry (Vector3 origin, Vector3 dir, Bounds box)
 		{
 			float near = 0, far = float.PositiveInfinity;
-			float[] o = { origin.x, origin.y, origin.z }, d = { dir.x, dir.y, dir.z };
-			float[] min = { box.min.x, box.min.y, box.min.z }, max = { box.max.x, box.max.y, box.max.z };
-			for (int i = 0; i < 3; i++) {
-				if (Math.Abs (d [i]) < 1e-9f) {
-					if (o [i] < min [i] || o [i] > max [i]) {
-						return float.PositiveInfinity;
-					}
-					continue;
-				}
-				float t1 = (min [i] - o [i]) / d [i], t2 = (max [i] - o [i]) / d [i];
-				near = Math.Max (near, Math.Min (t1, t2));
-				far = Math.Min (far, Math.Max (t1, t2));
+			Vector3 min = box.min, max = box.max;
+			return Slab (origin.x, dir.x, min.x, max.x, ref near, ref far) && Slab (origin.y, dir.y, min.y, max.y, ref near, ref far)
+				&& Slab (origin.z, dir.z, min.z, max.z, ref near, ref far) ? near : float.PositiveInfinity;
+		}
+
+		static bool Slab (float origin, float dir, float min, float max, ref float near, ref float far)
+		{
+			if (Math.Abs (dir) < 1e-9f) {
+				return origin >= min && origin <= max;
 			}
-			return near <= far ? near : float.PositiveInfinity;
+			float t1 = (min - origin) / dir, t2 = (max - origin) / dir;
+			near = Math.Max (near, Math.Min (t1, t2));
+			far = Math.Min (far, Math.Max (t1, t2));
+			return near <= far;
 		}
 	}
 }
