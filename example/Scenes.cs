@@ -18,6 +18,8 @@ public static class Scenes
 		Engine.RegisterScene ("menu", BuildMenu);
 		Engine.RegisterScene ("simple from city", BuildGame);
 		Engine.RegisterScene ("admob ad", () => Make ("Ad", null, Vector3.zero, typeof(AdmobAd)));
+		// The project's collision matrix: bullets pass through bullets.
+		Physics.IgnoreLayerCollision (Physics.IgnoreRaycastLayer, Physics.IgnoreRaycastLayer);
 	}
 
 	static GameObject Make (string name, Transform parent, Vector3 localPosition, params Type[] components)

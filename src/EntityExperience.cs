@@ -49,8 +49,8 @@ public class EntityExperience  {
 		// holder.
 		while(experiencePoints > getExperienceRequiredForNextLevel())
 		{
-			Level++;
 			experiencePoints = experiencePoints - getExperienceRequiredForNextLevel();
+			Level++;
 
 			if(holder is Unit && (holder as Unit).isPlayer)
 			{

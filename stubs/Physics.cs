@@ -1,7 +1,7 @@
 // Stand-in for the engine's physics (Collider, BoxCollider, Rigidbody, Collision, ContactPoint, RaycastHit,
 // Physics): the engine is not on these machines. Plain rules: colliders are axis-aligned boxes around their
 // transform; a Rigidbody moves by velocity x step unless that would newly overlap a collider outside its own
-// hierarchy, and touching sides get OnCollisionEnter or OnCollisionStay.
+// hierarchy (of a layer that collides with its own), and touching sides get OnCollisionEnter or OnCollisionStay.
 using System;
 using System.Collections.Generic;
 
@@ -46,7 +46,15 @@ namespace UnityEngine
 		/// <summary>The engine's "Ignore Raycast" layer.</summary>
 		public const int IgnoreRaycastLayer = 2;
 
+		static readonly HashSet<KeyValuePair<int, int>> ignoredLayerPairs = new HashSet<KeyValuePair<int, int>> ();
 		static HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>> ();
+
+		/// <summary>The project's layer collision matrix: colliders of these two layers pass through each other.</summary>
+		public static void IgnoreLayerCollision (int layer1, int layer2)
+		{
+			ignoredLayerPairs.Add (new KeyValuePair<int, int> (layer1, layer2));
+			ignoredLayerPairs.Add (new KeyValuePair<int, int> (layer2, layer1));
+		}
 
 		internal static void Step (float step)
 		{
@@ -72,7 +80,8 @@ namespace UnityEngine
 				foreach (int i in own) {
 					Bounds moved = new Bounds (boxes [i].center + delta, boxes [i].size);
 					for (int j = 0; j < boxes.Length; j++) {
-						if (own.Contains (j) || colliders [j].destroyed || !moved.Intersects (boxes [j])) {
+						if (own.Contains (j) || colliders [j].destroyed || !moved.Intersects (boxes [j])
+							|| ignoredLayerPairs.Contains (new KeyValuePair<int, int> (colliders [i].gameObject.layer, colliders [j].gameObject.layer))) {
 							continue;
 						}
 						hits.Add (new KeyValuePair<Collider, Collider> (colliders [i], colliders [j]));

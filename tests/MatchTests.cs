@@ -4,6 +4,19 @@ using Xunit;
 
 public class MatchTests
 {
+	/// <summary>Units that join the team while the seconds run.</summary>
+	static int Arrivals (Team team, float seconds)
+	{
+		int arrivals = 0;
+		Unit[] before = team.units.ToArray ();
+		for (int frame = 0; frame < seconds / Time.fixedDeltaTime; frame++) {
+			Play.Frame ();
+			arrivals += team.units.Count (unit => !before.Contains (unit));
+			before = team.units.ToArray ();
+		}
+		return arrivals;
+	}
+
 	[Fact]
 	public void J7_MatchIsSetUpAndTheClockRunsAfterAClick ()
 	{
@@ -62,10 +75,8 @@ public class MatchTests
 		Play.Run (2);
 		Assert.True (tank.transform.position.z < start - 10);
 		Assert.Same (tank.Path.FirstWaypointAfterSpawn, ((TankEnemyAI)tank.EnemyAI).currentWaypoint);
-		Play.Run (4);
-		Assert.True (TeamsController.Instance.teams [1].units.Count (unit => unit.EnemyAI is TankEnemyAI) <= 3);
-		Play.Run (2);
-		Assert.True (TeamsController.Instance.teams [1].units.Count (unit => unit.EnemyAI is TankEnemyAI) > 3);
+		Assert.Equal (0, Arrivals (TeamsController.Instance.teams [1], 5));
+		Assert.Equal (3, Arrivals (TeamsController.Instance.teams [1], 1));
 		Play.NoScriptErrors ();
 	}
 
