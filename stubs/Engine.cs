@@ -294,7 +294,11 @@ namespace UnityEngine
 			if (building || gameObject.isPrefab) {
 				return;
 			}
-			foreach (GameObject each in Hierarchy (gameObject, false)) {
+			List<GameObject> wereActive = new List<GameObject> { gameObject };
+			foreach (Transform child in gameObject.transform.Children) {
+				wereActive.AddRange (Hierarchy (child.gameObject, true));
+			}
+			foreach (GameObject each in wereActive) {
 				routines.RemoveAll (r => r.owner.gameObject == each);
 				foreach (Component component in each.components.ToArray ()) {
 					if (component is MonoBehaviour && ((MonoBehaviour)component).awoken && ((MonoBehaviour)component).enabled) {

@@ -122,8 +122,9 @@ public class MatchTests
 		}
 
 		Play.Hit (Play.Player, tank, 1000);
-		Assert.Contains (personality, personalities.availablePersonalities);
 		Assert.Null (tank.npcPersonality);
+		personalities.availablePersonalities.RemoveAll (other => other != personality);
+		Assert.Same (personality, Play.Spawn (1, new Vector3 (0, 0, 220)).npcPersonality);
 	}
 
 	[Fact]
