@@ -110,13 +110,24 @@ public static class Program
 		}
 	}
 
-	/// <summary>Every active Text with its path, then every unit in a team.</summary>
+	/// <summary>
+	/// The screen as the next frame draws it: every active Text, InputField and Toggle with its path, then
+	/// every unit in a team.
+	/// </summary>
 	static void Show ()
 	{
+		Engine.Run (Time.fixedDeltaTime, true);
 		foreach (var entry in Engine.SceneObjects ()) {
-			Text text = entry.Value.GetComponent<Text> ();
-			if (text != null && entry.Value.activeInHierarchy) {
-				Console.WriteLine (entry.Key + ": " + text.text);
+			GameObject shown = entry.Value;
+			if (!shown.activeInHierarchy) {
+				continue;
+			}
+			if (shown.GetComponent<Text> () != null) {
+				Console.WriteLine (entry.Key + ": " + shown.GetComponent<Text> ().text);
+			} else if (shown.GetComponent<InputField> () != null) {
+				Console.WriteLine (entry.Key + ": [" + shown.GetComponent<InputField> ().text + "]");
+			} else if (shown.GetComponent<Toggle> () != null) {
+				Console.WriteLine (entry.Key + ": " + (shown.GetComponent<Toggle> ().isOn ? "[x]" : "[ ]"));
 			}
 		}
 		if (TeamsController.Instance == null) {
