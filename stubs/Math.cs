@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		public float x, y;
 		public Vector2 (float x, float y) { this.x = x; this.y = y; }
-		public override string ToString () { return "(" + x.ToString ("0.0") + ", " + y.ToString ("0.0") + ")"; }
 	}
 
 	public struct Vector3
@@ -70,7 +69,6 @@ namespace UnityEngine
 		public Color (float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public static implicit operator Vector4 (Color c) { return new Vector4 (c.r, c.g, c.b, c.a); }
 		public static implicit operator Color (Vector4 v) { return new Color (v.x, v.y, v.z, v.w); }
-		public override string ToString () { return "RGBA(" + r.ToString ("0.00") + ", " + g.ToString ("0.00") + ", " + b.ToString ("0.00") + ", " + a.ToString ("0.00") + ")"; }
 	}
 
 	public struct Quaternion
@@ -116,7 +114,7 @@ namespace UnityEngine
 			return AngleAxis (yaw, Vector3.up) * AngleAxis (pitch, Vector3.right);
 		}
 
-		public static float Angle (Quaternion a, Quaternion b)
+		static float Angle (Quaternion a, Quaternion b)
 		{
 			double dot = Math.Min (Math.Abs (a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w), 1.0);
 			return dot > 0.999999 ? 0f : (float)(Math.Acos (dot) * 2 * 180 / Math.PI);
@@ -155,9 +153,8 @@ namespace UnityEngine
 	/// <summary>The engine's random numbers: the int range excludes its maximum, the float range includes it.</summary>
 	public static class Random
 	{
-		static System.Random generator = new System.Random ();
+		static readonly System.Random generator = new System.Random ();
 
-		public static void InitState (int seed) { generator = new System.Random (seed); }
 		public static int Range (int min, int max) { return max <= min ? min : generator.Next (min, max); }
 		public static float Range (float min, float max) { return min + (float)generator.NextDouble () * (max - min); }
 	}

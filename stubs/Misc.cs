@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None, Tab, Space, Escape, LeftShift, Return }
+	public enum KeyCode { Tab, Space, Escape, LeftShift }
 
 	public static class Input
 	{

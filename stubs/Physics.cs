@@ -22,7 +22,6 @@ namespace UnityEngine
 
 	public struct ContactPoint
 	{
-		public Vector3 point;
 		public Vector3 normal;
 	}
 
@@ -30,15 +29,12 @@ namespace UnityEngine
 	{
 		public Collider collider;
 		public ContactPoint[] contacts;
-		public GameObject gameObject { get { return collider.gameObject; } }
 	}
 
 	public struct RaycastHit
 	{
 		public float distance;
-		public Vector3 point;
 		public Collider collider;
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public static class Physics
@@ -115,7 +111,7 @@ namespace UnityEngine
 			GameObject target = body != null ? body.gameObject : receiver.gameObject;
 			Collision collision = new Collision {
 				collider = other,
-				contacts = new ContactPoint[] { new ContactPoint { point = other.bounds.center, normal = normal } }
+				contacts = new ContactPoint[] { new ContactPoint { normal = normal } }
 			};
 			foreach (Component component in target.components.ToArray ()) {
 				if (component is MonoBehaviour && ((MonoBehaviour)component).awoken) {
@@ -154,7 +150,7 @@ namespace UnityEngine
 				float distance = Entry (origin, dir, box);
 				if (distance <= maxDistance && distance < nearest) {
 					nearest = distance;
-					hitInfo = new RaycastHit { distance = distance, point = origin + dir * distance, collider = collider };
+					hitInfo = new RaycastHit { distance = distance, collider = collider };
 				}
 			}
 			return hitInfo.collider != null;
