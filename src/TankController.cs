@@ -11,6 +11,12 @@ public class TankController : MonoBehaviour
 	public float cannonRotationSpeed = 360f;
 	private Unit target;
 	private Vector3 driveDirection;
+	private Cannon cannon;
+
+	void Start ()
+	{
+		cannon = unit.Cannon.GetComponent<Cannon> ();
+	}
 
 	void Update ()
 	{
@@ -29,7 +35,7 @@ public class TankController : MonoBehaviour
 			EnemyAI.RotateToDirection (unit.Cannon, target.transform.position - unit.Cannon.position, cannonRotationSpeed);
 		}
 		if (Input.GetKey (KeyCode.Space)) {
-			unit.Cannon.GetComponent<Cannon> ().fire ();
+			cannon.fire ();
 		}
 		if (Input.GetKeyDown (KeyCode.LeftShift)) {
 			unit.activateShield ();
