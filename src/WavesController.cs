@@ -3,7 +3,7 @@ using UnityEngine;
 public class WavesController : MonoBehaviour
 {
 	private static WavesController instance;
-	private float nextWaveTime;
+	private float secondsToNextWave;
 
 	public static WavesController Instance {
 		get {
@@ -28,10 +28,14 @@ public class WavesController : MonoBehaviour
 	/// </summary>
 	private void checkForCreateWave ()
 	{
-		if (!Gameplay.Instance.isPlaying () || Time.time < nextWaveTime) {
+		if (!Gameplay.Instance.isPlaying ()) {
 			return;
 		}
-		nextWaveTime = Time.time + Gameplay.DEFAULT_WAVE_SPAWN_RATE;
+		secondsToNextWave -= Gameplay.CHECK_FOR_CREATE_WAVE_EVERY_X_SECONDS;
+		if (secondsToNextWave > 0) {
+			return;
+		}
+		secondsToNextWave = Gameplay.DEFAULT_WAVE_SPAWN_RATE;
 		foreach (Team team in TeamsController.Instance.teams) {
 			createWave (team);
 		}
