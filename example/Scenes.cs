@@ -113,7 +113,7 @@ public static class Scenes
 		MakeText ("Timeleft", panel, "");
 		MakeText ("StartText", panel, "Click anywhere to start", false);
 		MakeText ("Map level", panel, "");
-		MakeText ("TextFPS", panel, "FPS", false);
+		MakeText ("TextFPS", panel, "FPS", false).gameObject.AddComponent<FpsCounter> ();
 		MakeUI ("Image", MakeUI ("ExperienceBar", panel).transform).AddComponent<Image> ();
 		MakeText ("Level", panel, "");
 		MakeText ("Text", MakeUI ("Victory panel", canvas, false).transform, "Victory!");

@@ -39,6 +39,7 @@ public class MenuUIController : MonoBehaviour {
 		setMapButtonsNames ();
 		playerNameInputField.text = PlayerDataController.Instance.PlayerName;
 		vibrationsToggle.isOn = MapAndLevelController.Instance.VibrationsAreEnabled;
+		showFpsToggle.isOn = MapAndLevelController.Instance.ShowFps;
 	}
 
 	/// <summary>

@@ -105,6 +105,7 @@ namespace UnityEngine
 			Input.BeginFrame ();
 			StartPending ();
 			float scaled = seconds * Time.timeScale;
+			Time.unscaledDeltaTime = seconds;
 			Time.now += scaled;
 			fixedTimeLeft += scaled;
 			while (fixedTimeLeft >= Time.fixedDeltaTime - 1e-6) {
@@ -469,6 +470,7 @@ namespace UnityEngine
 		internal static double now;
 		public static float time { get { return (float)now; } }
 		public static float deltaTime { get; internal set; }
+		public static float unscaledDeltaTime { get; internal set; }
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get { return 0.02f; } }
 	}

@@ -53,7 +53,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J4_ShowFpsShowsTheFpsTextInTheMatch ()
+	public void J4_ShowFpsShowsTheFrameRateInTheMatchAndStaysOnInTheMenu ()
 	{
 		PlayerPrefs.DeleteAll ();
 		Play.Match ();
@@ -65,6 +65,12 @@ public class MenuTests
 		Play.Frame ();
 		Play.Frame ();
 		Assert.True (Play.Shown ("/UICanvas/IngamePanel/TextFPS"));
+		Play.Run (1.1f);
+		Assert.Matches (@"^FPS: \d+$", Play.Text ("/UICanvas/IngamePanel/TextFPS"));
+		Play.Press ("/UICanvas", "backToMenu");
+		Play.Frame ();
+		Play.Frame ();
+		Assert.True (GameObject.Find ("/Canvas/menu/Show fps").GetComponent<Toggle> ().isOn);
 	}
 
 	[Fact]
