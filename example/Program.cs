@@ -112,7 +112,7 @@ public static class Program
 
 	/// <summary>
 	/// The screen as the next frame draws it: every active Text, InputField and Toggle with its path, then
-	/// every unit in a team.
+	/// every unit in a team, marked when it is the player's target or its shield is up.
 	/// </summary>
 	static void Show ()
 	{
@@ -135,7 +135,8 @@ public static class Program
 		}
 		foreach (Team team in TeamsController.Instance.teams) {
 			foreach (Unit unit in team.units) {
-				Console.WriteLine ("unit " + unit.NameBar.text + ", team " + team.teamNumber + ", health " + unit.Health + ", at " + unit.transform.position);
+				Console.WriteLine ("unit " + unit.NameBar.text + ", team " + team.teamNumber + ", health " + unit.Health + ", at " + unit.transform.position
+					+ (unit.selectedDisplay.activeSelf ? ", selected" : "") + (unit.transform.Find ("Shield effect").gameObject.activeSelf ? ", shield" : ""));
 			}
 		}
 	}
