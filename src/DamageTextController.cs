@@ -52,9 +52,8 @@ public class DamageTextController : MonoBehaviour
 			damageColorTemp = Gameplay.Instance.DAMAGE_COLOR_REGULAR;
 		}
 				
-		// This is integer division, so damage 25 gives scale 2 and any damage under 10 gives scale
-		// 0.
-		floatTemp = damage.damage / 10;
+		// Damage 25 gives scale 2.5.
+		floatTemp = damage.damage / 10f;
 		showDamage (damage.defendingUnit.transform, damage.damage, damageColorTemp, floatTemp);
 	}
 

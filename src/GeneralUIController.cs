@@ -103,13 +103,9 @@ public class GeneralUIController : MonoBehaviour
         timeShouldRun = false;
     }
 
-    /// <summary>
-    /// This sets timeShouldRun to false, the same as stopTimeleftTimer; startTime is the method
-    /// that sets it to true.
-    /// </summary>
     public void startTimeleftTimer()
     {
-        timeShouldRun = false;
+        timeShouldRun = true;
     }
 
     public void RestartButtonEvent()

@@ -20,8 +20,8 @@ public abstract class Skill{
     public void increaseSkillLevel(){
         if (SkillLevel < MaximumSkillLevel && skills.AvailableSkillPoints > 0)
         {
-            SkillLevel = SkillLevel + 1;
             skills.spendPoint();
+            SkillLevel = SkillLevel + 1;
         }
     }
 

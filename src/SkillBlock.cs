@@ -71,7 +71,7 @@ public class SkillBlock : MonoBehaviour
         CurrentLevelText.text = skill.SkillLevel + "";
 
         // hide button if we reach maximum level or we have no available points
-        if (skill.SkillLevel >= skill.MaximumSkillLevel || PlayerSkillsUIController.Instance.AvailableSkillPoints - 1 == 0)
+        if (skill.SkillLevel >= skill.MaximumSkillLevel || PlayerSkillsUIController.Instance.AvailableSkillPoints <= 0)
         {
             AddSkillButton.SetActive(false);
         }

@@ -126,6 +126,10 @@ public class TankEnemyAI : EnemyAI {
         {
             refreshEnemyIsCloseAndVisible();
         }
+        else
+        {
+            enemyIsCloseAndVisible = false;
+        }
         Unit.activateShield();
     }
 
@@ -314,7 +318,9 @@ public class TankEnemyAI : EnemyAI {
         {
             goAround = true;
             waypointToGoAround = findWaypointToGoAround();
-            // The detour ends after 2 s even if its point was not reached.
+            // The detour ends after 2 s even if its point was not reached; an earlier detour's stop
+            // is dropped so it cannot end this one early.
+            CancelInvoke("stopGoingAround");
             Invoke("stopGoingAround", 2f);
         }
     }

@@ -44,9 +44,9 @@ public class TurretsController : MonoBehaviour
 				turrets [tempTeam].Add (turretAI);
 			}
 			tempTeamIndex++;
-			// The loop stops once the index passes Gameplay.numberOfTeams, and later groups get no
+			// The loop stops once the index reaches Gameplay.numberOfTeams, and later groups get no
 			// turrets.
-			if (tempTeamIndex > Gameplay.Instance.numberOfTeams) {
+			if (tempTeamIndex >= Gameplay.Instance.numberOfTeams) {
 				break;
 			}
 		}

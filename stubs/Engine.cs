@@ -347,6 +347,11 @@ namespace UnityEngine
 			invocations.Add (new Invocation { target = target, method = method, due = Time.now + time, repeatRate = repeatRate });
 		}
 
+		internal static void CancelInvoke (MonoBehaviour target, string method)
+		{
+			invocations.RemoveAll (i => i.target == target && i.method == method);
+		}
+
 		/// <summary>Due invocations in scaled time; they go on while the object is inactive.</summary>
 		static void RunInvocations ()
 		{

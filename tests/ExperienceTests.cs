@@ -56,6 +56,14 @@ public class ExperienceTests
 		Assert.Equal ("1", Play.Text (block + "/levelDisplay/Level"));
 		Assert.Equal ("22", Play.Text ("/UICanvas/Skills/Skills menu/Lower Pannel/Skill points value"));
 		Assert.Equal (635, Play.Player.Skills.getSpeedSkill ().getSpeed ());
+
+		// The add button stays while one point is left and goes with the last point spent.
+		Play.Player.Skills.AvailableSkillPoints = 1;
+		PlayerSkillsUIController.Instance.refreshDisplays ();
+		Assert.True (Play.Shown (block + "/IncreaseSkill"));
+		Play.Press (block, "IncreaseSkillLevel");
+		Assert.False (Play.Shown (block + "/IncreaseSkill"));
+		Assert.False (Play.Shown ("/UICanvas/Skills/Skills menu/" + Skills.HEALTH_SKILL + "/IncreaseSkill"));
 		Play.Press ("/UICanvas", "closeSkillsMenu");
 		Assert.False (Play.Shown ("/UICanvas/Skills/Skills menu"));
 		Play.NoScriptErrors ();

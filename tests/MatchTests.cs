@@ -40,6 +40,15 @@ public class MatchTests
 		Assert.False (Play.Shown ("/UICanvas/IngamePanel/StartText"));
 		Assert.True (Gameplay.Instance.isPlaying ());
 		Assert.Equal ("597", Play.Text ("/UICanvas/IngamePanel/Timeleft"));
+
+		// A map with more turret groups than teams: the groups past the last team get no turrets.
+		Transform extraGroup = new GameObject ("team 2").transform;
+		extraGroup.SetParent (Gameplay.Instance.CurrentMapParrent.transform.Find ("map locations/turretsLocations"), false);
+		new GameObject ("turret spot").transform.SetParent (extraGroup, false);
+		TurretsController.Instance.setupTurrets ();
+		foreach (Team team in TeamsController.Instance.teams) {
+			Assert.Equal (2, TurretsController.Instance.turrets [team].Count);
+		}
 		Play.NoScriptErrors ();
 	}
 
@@ -60,6 +69,14 @@ public class MatchTests
 		Assert.False (Play.Shown ("/UICanvas/Pause Panel"));
 		Assert.Equal (1, Time.timeScale);
 		Assert.True (Gameplay.Instance.isPlaying ());
+
+		// Entering Playing through the state alone starts the clock too.
+		Gameplay.Instance.pauseGame ();
+		Gameplay.Instance.SetGameState (Gameplay.GameState.Playing);
+		Time.timeScale = 1;
+		timeLeft = Play.Text ("/UICanvas/IngamePanel/Timeleft");
+		Play.Run (2);
+		Assert.NotEqual (timeLeft, Play.Text ("/UICanvas/IngamePanel/Timeleft"));
 	}
 
 	[Fact]
@@ -78,6 +95,21 @@ public class MatchTests
 		Assert.Equal (0, Arrivals (TeamsController.Instance.teams [1], 5));
 		Assert.Equal (3, Arrivals (TeamsController.Instance.teams [1], 1));
 		Play.NoScriptErrors ();
+	}
+
+	[Fact]
+	public void NpcTanksStopForACloseVisibleEnemyAndDriveOnOnceItIsGone ()
+	{
+		Play.Started ();
+		TankUnit tank = Play.Spawn (1, new Vector3 (100, 0, 0));
+		TankEnemyAI ai = (TankEnemyAI)tank.EnemyAI;
+		Play.Player.transform.position = new Vector3 (100, 0, -10);
+		Play.Run (0.5f);
+		Assert.True (ai.enemyIsCloseAndVisible);
+		Play.Player.transform.position = new Vector3 (300, 0, 0);
+		Play.Run (0.5f);
+		Assert.False (ai.enemyIsCloseAndVisible);
+		Assert.NotEqual (Vector3.zero, tank.GetComponent<Rigidbody> ().velocity);
 	}
 
 	[Fact]
