@@ -5,7 +5,6 @@ public class EntityExperience  {
 	private HolderOfEntityExperience holder;
 	private int experiencePoints;
 	private int level = 1;
-	private int tempXP;
 	
 	public EntityExperience(HolderOfEntityExperience holderParac)
 	{
@@ -79,8 +78,7 @@ public class EntityExperience  {
 
 	public void giveExperienceForKilledUnit(Unit killedUnit, bool hitIsFromPlayer)
 	{
-		tempXP = 60;
-		addExperience(tempXP);
+		addExperience(Gameplay.EXPERIENCE_FOR_KILLED_UNIT);
 	}
 	
 

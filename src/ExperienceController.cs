@@ -25,7 +25,7 @@ public class ExperienceController : MonoBehaviour
 	{
 		// The first award comes 20 s after Awake, then one every 20 s. Counting starts off, so
 		// nothing is given until countExperience is called.
-		InvokeRepeating ("addExperience", 20f, 20f);
+		InvokeRepeating ("addExperience", Gameplay.TIME_BETWEEN_EXPERIENCE_TICKS, Gameplay.TIME_BETWEEN_EXPERIENCE_TICKS);
 	}
 
 	public void pauseCountingExperience ()
@@ -48,7 +48,7 @@ public class ExperienceController : MonoBehaviour
 	{
 		if (shouldCountExperience) {
 			foreach (EntityExperience entityExperience in experienceHoarders) {
-				entityExperience.addExperience (80);
+				entityExperience.addExperience (Gameplay.EXPERIENCE_PER_TICK);
 			}
 		}
 	}

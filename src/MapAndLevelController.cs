@@ -198,8 +198,8 @@ public class MapAndLevelController : MonoBehaviour
 
 	public bool isLastLevel ()
 	{
-		// Level 10 counts as the final level of a map.
-		if (CurrentMapLevel == 10) {
+		// Level MAPS_LAST_LEVEL counts as the final level of a map.
+		if (CurrentMapLevel == Gameplay.MAPS_LAST_LEVEL) {
 			return true;
 		}
 				

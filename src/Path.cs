@@ -78,8 +78,9 @@ public class Path : MonoBehaviour {
         {
             return true;
         }
-        // A path can be reused 2000 ms after its last use, measured on the local clock.
-        availableFrom = lastUsed.AddMilliseconds(2000);
+        // A path can be reused PATH_IS_AVAILABLE_AFTER_X_SECONDS after its last use, measured on the
+        // local clock.
+        availableFrom = lastUsed.AddSeconds(Gameplay.PATH_IS_AVAILABLE_AFTER_X_SECONDS);
 		
         if (availableFrom < DateTime.Now)
         {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// BASE_MOVE_SPEED is not read in this class; getSpeed uses its own 600 base.
+/// BASE_MOVE_SPEED is not read in this class; getSpeed starts from Gameplay.TANK_BASE_MOVE_SPEED.
 /// </summary>
 public class SpeedSkill : Skill {
 
@@ -41,7 +41,7 @@ public class SpeedSkill : Skill {
     /// 35 more per level: level 0 gives 600, level 10 (the maximum) gives 950.
     /// </summary>
     public float getSpeed(){
-        return 600f + 35 * SkillLevel;
+        return Gameplay.TANK_BASE_MOVE_SPEED + 35 * SkillLevel;
     }
 
 }

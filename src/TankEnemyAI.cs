@@ -265,7 +265,7 @@ public class TankEnemyAI : EnemyAI {
         }
         distanceToClosestEnemy = getDistanceToSpotedUnit();
         // The distance is squared, so 400 corresponds to 20 units.
-        if (closestVisibleEnemy != null && distanceToClosestEnemy < 400f)
+        if (closestVisibleEnemy != null && distanceToClosestEnemy < Gameplay.DISTANCE_AT_WHITCH_NPC_STOP_WHEN_CLOSE_TO_ENEMY)
         {
             enemyIsCloseAndVisible = true;
         }

@@ -63,7 +63,7 @@ public class TankUnit : Unit {
 		if (isAlive && !healthIsFull()) {
 			// Refill needs 5 seconds without firing or taking damage. With the 2-second poll,
 			// health comes back 5 to 7 seconds after combat.
-			refillAfterThis = LastTimeItWasInCombat.Add(new System.TimeSpan(0,0,5)); 
+			refillAfterThis = LastTimeItWasInCombat.Add(new System.TimeSpan(0,0,Gameplay.REFILL_LIFE_AFTER_X_SECONDS_OUT_OF_COMBAT)); 
 			if (DateTime.Now>refillAfterThis) {
 				fillHealth();
 			}
@@ -84,7 +84,7 @@ public class TankUnit : Unit {
 	}
 	
 	void respawnLater () {
-		Invoke("spawnPlayer", 7);
+		Invoke("spawnPlayer", Gameplay.BASE_RESPAWN_TIME);
 	}
 	
 	void spawn  () {
@@ -104,8 +104,8 @@ public class TankUnit : Unit {
 		positionTemp = path.SpawnPoint.transform.position;
 		// Integer Random.Range excludes its maximum, so each axis gets an offset of 0 to 7. This
 		// spreads out units that share a spawn point.
-		positionTemp.x += UnityEngine.Random.Range (0, 8);
-		positionTemp.z += UnityEngine.Random.Range (0, 8);
+		positionTemp.x += UnityEngine.Random.Range (0, Gameplay.MAXMIMUM_SPAWN_DISTANCE_FROM_SPAWN_POINT);
+		positionTemp.z += UnityEngine.Random.Range (0, Gameplay.MAXMIMUM_SPAWN_DISTANCE_FROM_SPAWN_POINT);
 		transform.position = positionTemp;		
 		isAlive = true;
 		gameObject.SetActive(true);

@@ -403,7 +403,7 @@ public class Unit : MonoBehaviour, HolderOfEntityExperience
 		
 		if (isPlayer) {
 			// The player loses 500 experience per death.
-			entityExperience.substractExperience(500);
+			entityExperience.substractExperience(Gameplay.EXPERIENCE_SUBSTRACTED_AT_DEATH);
 			if (MapAndLevelController.Instance.VibrationsAreEnabled) {
 				Handheld.Vibrate();
 			}

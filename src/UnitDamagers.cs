@@ -40,7 +40,7 @@ public class UnitDamagers
 			if (unit.Team != damager.Key.Team) {
 				// Each enemy damager gets its share of 60, truncated: 30 of 90 damage gives 20.
 				// Same-team damage still counts in the total.
-				experience = (int)(60f*damager.Value/totalDamage);
+				experience = (int)((float)Gameplay.EXPERIENCE_FOR_KILLED_UNIT*damager.Value/totalDamage);
 				damager.Key.entityExperience.addExperience(experience);
 			}
 		}
