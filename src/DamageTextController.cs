@@ -53,8 +53,7 @@ public class DamageTextController : MonoBehaviour
 		}
 				
 		// Damage 25 gives scale 2.5.
-		floatTemp = damage.damage / 10f;
-		showDamage (damage.defendingUnit.transform, damage.damage, damageColorTemp, floatTemp);
+		showDamage (damage.defendingUnit.transform, damage.damage, damageColorTemp, damage.damage / 10f);
 	}
 
 	public void showDamage (Transform objectTranform, int damage, Color color, float scale)

@@ -8,7 +8,6 @@ public class LevelTextController : MonoBehaviour
 {
 	private DamageText[] damageTexts;
 	private Transform damageTextsParent;
-	private string textTemp;
 	private static LevelTextController instance;
 	private int intTemp;
 	private float floatTemp;
@@ -46,8 +45,7 @@ public class LevelTextController : MonoBehaviour
 	public void showText (Transform objectTranform)
 	{
 		DamageText damageText = getAvailableDamageText ();
-		textTemp = "+1 Level";
-		damageText.setDamage (textTemp);
+		damageText.setDamage ("+1 Level");
 		damageText.setColor (Gameplay.Instance.PLUS_LEVEL_TEXT_COLOR);
 		damageText.setScale (2f);
 		newPosition = objectTranform.position;

@@ -121,7 +121,7 @@ public class PlayerSkillsUIController : MonoBehaviour
         totalExperienceForThisLevel = Gameplay.Instance.player.entityExperience.getExperienceRequiredForNextLevel();
 
         currentExperienceBarScale = currentExperienceBar.localScale;
-        currentExperienceBarScale.x = (float)currentExperience / (float)totalExperienceForThisLevel;
+        currentExperienceBarScale.x = (float)currentExperience / totalExperienceForThisLevel;
 
         currentExperienceBar.localScale = currentExperienceBarScale;
     }

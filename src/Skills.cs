@@ -209,7 +209,7 @@ public class Skills : MonoBehaviour
     /// gives 0. A map level of 0 gives infinity, and the cast to int gives no meaningful number.
     /// </summary>
     public int getLevelSkillPointsBonusForPlayer (){
-        return (int) System.Math.Floor( (double) (20f / MapAndLevelController.Instance.CurrentMapLevel));
+        return (int) System.Math.Floor(20f / MapAndLevelController.Instance.CurrentMapLevel);
     }
 
 }

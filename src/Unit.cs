@@ -474,7 +474,7 @@ public class Unit : MonoBehaviour, HolderOfEntityExperience
 	}
 	float getLifeNormalised(){
 		// 30 of 120 health gives an x scale of 0.25.
-		lifeNormalisedToZeroToOne = (float)Health / (float)getFullHealthValue();
+		lifeNormalisedToZeroToOne = (float)Health / getFullHealthValue();
 		return lifeNormalisedToZeroToOne;
 	}
 	

@@ -4,7 +4,6 @@ public class XPTextController : MonoBehaviour
 {
 	private DamageText[] damageTexts;
 	private Transform damageTextsParent;
-	private string textTemp;
 	private static XPTextController instance;
 	private int intTemp;
 	private float floatTemp;
@@ -49,8 +48,7 @@ public class XPTextController : MonoBehaviour
 	public void showText (Transform objectTranform, int damage, string sign)
 	{
 		DamageText damageText = getAvailableDamageText ();
-		textTemp = sign + damage.ToString () + "XP";
-		damageText.setDamage (textTemp);
+		damageText.setDamage (sign + damage.ToString () + "XP");
 		newPosition = objectTranform.position;
 		floatTemp = Random.Range (-8f, 8f);
 		newPosition.x = newPosition.x + floatTemp;
