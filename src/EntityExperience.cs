@@ -6,9 +6,9 @@ public class EntityExperience  {
 	private int experiencePoints;
 	private int level = 1;
 	
-	public EntityExperience(HolderOfEntityExperience holderParac)
+	public EntityExperience(HolderOfEntityExperience holderParam)
 	{
-		holder = holderParac;
+		holder = holderParam;
 		ExperienceController.Instance.addSubscriber(this);
 	}
 

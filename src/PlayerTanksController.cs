@@ -37,8 +37,8 @@ public class PlayerTanksController : MonoBehaviour
 		intTemp = 0;
 		foreach (Transform tankTypeParent in tanksParent) {
 			foreach (Transform tankTypeUnit in tankTypeParent) {
-				TankUnit bullet = tankTypeUnit.gameObject.GetComponent<TankUnit> ();
-				tanksBuffer [intTemp].Add (bullet);
+				TankUnit tankUnit = tankTypeUnit.gameObject.GetComponent<TankUnit> ();
+				tanksBuffer [intTemp].Add (tankUnit);
 			}
 			intTemp++;
 		}
@@ -49,7 +49,7 @@ public class PlayerTanksController : MonoBehaviour
 		return tanksBuffer [0] [0];
 	}
 
-	private int getRandomBulletType ()
+	private int getRandomTankType ()
 	{
 		return Random.Range (0, Instance.numberOfTankTypes);
 	}

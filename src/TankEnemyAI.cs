@@ -335,10 +335,10 @@ public class TankEnemyAI : EnemyAI {
         List<Vector3> possibleDestinations = new List<Vector3>();
         for (int i = 0; i < Directions.Length; i++)
         {
-            Vector3 dist = getDistantPoint(Body.transform.position, Directions[i]);
-            if (dist != Vector3.zero)
+            Vector3 distantPoint = getDistantPoint(Body.transform.position, Directions[i]);
+            if (distantPoint != Vector3.zero)
             {
-                possibleDestinations.Add(dist);
+                possibleDestinations.Add(distantPoint);
             }
         }
         if(possibleDestinations.Count > 0)

@@ -42,13 +42,13 @@ public class XPTextController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// For example, sign "+" and damage 80 show as "+80XP". Colour and scale are not set here, so
+	/// For example, sign "+" and amount 80 show as "+80XP". Colour and scale are not set here, so
 	/// the pooled text keeps its last ones.
 	/// </summary>
-	public void showText (Transform objectTranform, int damage, string sign)
+	public void showText (Transform objectTranform, int amount, string sign)
 	{
 		DamageText damageText = getAvailableDamageText ();
-		damageText.setDamage (sign + damage.ToString () + "XP");
+		damageText.setDamage (sign + amount.ToString () + "XP");
 		newPosition = objectTranform.position;
 		floatTemp = Random.Range (-8f, 8f);
 		newPosition.x = newPosition.x + floatTemp;
