@@ -12,7 +12,7 @@ public class CombatTests
 	}
 
 	[Fact]
-	public void J10_TurretsShootEnemiesInRange ()
+	public void TurretsShootEnemiesInRange ()
 	{
 		Play.Started ();
 		Unit enemy = Play.EndPoint (1);
@@ -24,7 +24,7 @@ public class CombatTests
 	}
 
 	[Fact]
-	public void J11_EnemiesFireRoundsThatHurtThePlayerAndKillsShareExperience ()
+	public void EnemiesFireRoundsThatHurtThePlayerAndKillsShareExperience ()
 	{
 		Play.Started ();
 		Play.Player.transform.position = new Vector3 (200, 0, 0);
@@ -104,7 +104,7 @@ public class CombatTests
 	}
 
 	[Fact]
-	public void J13_TanksRefillHealthOutOfCombat ()
+	public void TanksRefillHealthOutOfCombat ()
 	{
 		Play.Started ();
 		Play.Player.transform.position = new Vector3 (200, 0, 0);

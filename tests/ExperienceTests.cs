@@ -10,7 +10,7 @@ public class ExperienceTests
 	}
 
 	[Fact]
-	public void J14_ExperienceTicksRaiseLevelsWithTheirTexts ()
+	public void ExperienceTicksRaiseLevelsWithTheirTexts ()
 	{
 		Play.Started ();
 		TankUnit player = Play.Player;
@@ -40,7 +40,7 @@ public class ExperienceTests
 	}
 
 	[Fact]
-	public void J15_SkillPointsRaiseSkillsFromTheSkillsMenu ()
+	public void SkillPointsRaiseSkillsFromTheSkillsMenu ()
 	{
 		PlayerPrefs.DeleteAll ();
 		Play.Started ();

@@ -18,7 +18,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void J7_MatchIsSetUpAndTheClockRunsAfterAClick ()
+	public void MatchIsSetUpAndTheClockRunsAfterAClick ()
 	{
 		PlayerPrefs.DeleteAll ();
 		Play.Match ();
@@ -53,7 +53,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void J8_EscapePausesAndResumes ()
+	public void EscapePausesAndResumes ()
 	{
 		Play.Started ();
 		Input.Press (KeyCode.Escape);
@@ -80,7 +80,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void J9_WavesBringTanksThatDriveTowardsTheEnemyBase ()
+	public void WavesBringTanksThatDriveTowardsTheEnemyBase ()
 	{
 		Play.Started ();
 		Play.Run (1.5f);
@@ -139,7 +139,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void J16_NpcsTakeFreePersonalitiesWithTheirPointsAndDeathFreesThem ()
+	public void NpcsTakeFreePersonalitiesWithTheirPointsAndDeathFreesThem ()
 	{
 		Play.Started ();
 		NpcPersonalitiesController personalities = NpcPersonalitiesController.Instance;
@@ -172,7 +172,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void J17_DestroyingTheEnemyEndPointWinsRaisesTheMapLevelAndGoesThroughTheAdToTheMenu ()
+	public void DestroyingTheEnemyEndPointWinsRaisesTheMapLevelAndGoesThroughTheAdToTheMenu ()
 	{
 		PlayerPrefs.DeleteAll ();
 		Play.Started ();
@@ -213,7 +213,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void J17_RestartReloadsTheMatchAndBackToMenuLoadsTheMenu ()
+	public void RestartReloadsTheMatchAndBackToMenuLoadsTheMenu ()
 	{
 		Play.Started ();
 		Play.Run (2);

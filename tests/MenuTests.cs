@@ -5,7 +5,7 @@ using Xunit;
 public class MenuTests
 {
 	[Fact]
-	public void J1_MenuShowsMapLevelsNameAndVibrationsFromPlayerPrefs ()
+	public void MenuShowsMapLevelsNameAndVibrationsFromPlayerPrefs ()
 	{
 		PlayerPrefs.DeleteAll ();
 		PlayerPrefs.SetInt ("MAP_CITY_level", 3);
@@ -20,7 +20,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J2_SavedNameShowsOnThePlayersTank ()
+	public void SavedNameShowsOnThePlayersTank ()
 	{
 		PlayerPrefs.DeleteAll ();
 		Play.Menu ();
@@ -34,7 +34,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J3_ThePlayersDeathVibratesOnlyWhenVibrationsAreOn ()
+	public void ThePlayersDeathVibratesOnlyWhenVibrationsAreOn ()
 	{
 		PlayerPrefs.DeleteAll ();
 		Play.Started ();
@@ -53,7 +53,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J4_ShowFpsShowsTheFrameRateInTheMatchAndStaysOnInTheMenu ()
+	public void ShowFpsShowsTheFrameRateInTheMatchAndStaysOnInTheMenu ()
 	{
 		PlayerPrefs.DeleteAll ();
 		Play.Match ();
@@ -74,7 +74,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J5_ResetPutsEveryMapBackToLevelOne ()
+	public void ResetPutsEveryMapBackToLevelOne ()
 	{
 		PlayerPrefs.DeleteAll ();
 		PlayerPrefs.SetInt ("MAP_CITY_level", 4);
@@ -88,7 +88,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J6_PlayingAMapShowsLoadingThenKeepsOnlyThatMap ()
+	public void PlayingAMapShowsLoadingThenKeepsOnlyThatMap ()
 	{
 		PlayerPrefs.DeleteAll ();
 		Play.Menu ();

@@ -5,7 +5,7 @@ using Xunit;
 public class PartsTests
 {
 	[Fact]
-	public void J18_FloatingTextsRiseThenHide ()
+	public void FloatingTextsRiseThenHide ()
 	{
 		Play.Started ();
 		DamageTextController.Instance.showDamage (Play.Player.transform, 42, Gameplay.Instance.DAMAGE_COLOR_REGULAR, 1);
@@ -20,7 +20,7 @@ public class PartsTests
 	}
 
 	[Fact]
-	public void J18_TrailsResetWhenEnabled ()
+	public void TrailsResetWhenEnabled ()
 	{
 		Play.Match ();
 		Play.Player.Cannon.GetComponent<Cannon> ().fire ();
@@ -34,7 +34,7 @@ public class PartsTests
 	}
 
 	[Fact]
-	public void J18_HideLifeHidesTheSpareLifeImages ()
+	public void HideLifeHidesTheSpareLifeImages ()
 	{
 		Play.Menu ();
 		LifeBar bar = new GameObject ("Lives").AddComponent<LifeBar> ();

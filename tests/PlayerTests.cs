@@ -5,7 +5,7 @@ using Xunit;
 public class PlayerTests
 {
 	[Fact]
-	public void J12_PlayerDrivesTargetsFiresShieldsAndRespawnsAfterDeath ()
+	public void PlayerDrivesTargetsFiresShieldsAndRespawnsAfterDeath ()
 	{
 		Play.Started ();
 		TankUnit player = Play.Player;
