@@ -112,7 +112,7 @@ namespace UnityEngine
 				fixedTimeLeft -= Time.fixedDeltaTime;
 				Time.deltaTime = Time.fixedDeltaTime;
 				foreach (MonoBehaviour behaviour in ActiveBehaviours ()) {
-					if (behaviour.started && behaviour.enabled && !behaviour.destroyed && behaviour.gameObject.activeInHierarchy) {
+					if (behaviour.started && IsLive (behaviour)) {
 						Send (behaviour, "FixedUpdate", null);
 					}
 				}
@@ -120,7 +120,7 @@ namespace UnityEngine
 			}
 			Time.deltaTime = scaled;
 			foreach (MonoBehaviour behaviour in ActiveBehaviours ()) {
-				if (behaviour.started && behaviour.enabled && !behaviour.destroyed && behaviour.gameObject.activeInHierarchy) {
+				if (behaviour.started && IsLive (behaviour)) {
 					Send (behaviour, "Update", null);
 				}
 			}
@@ -139,13 +139,19 @@ namespace UnityEngine
 			while (startedAny) {
 				startedAny = false;
 				foreach (MonoBehaviour behaviour in ActiveBehaviours ()) {
-					if (!behaviour.started && behaviour.enabled && !behaviour.destroyed && behaviour.gameObject.activeInHierarchy) {
+					if (!behaviour.started && IsLive (behaviour)) {
 						behaviour.started = true;
 						startedAny = true;
 						Send (behaviour, "Start", null);
 					}
 				}
 			}
+		}
+
+		/// <summary>Enabled, not destroyed, and on an object active in the hierarchy: it gets Start, Update and FixedUpdate.</summary>
+		static bool IsLive (MonoBehaviour behaviour)
+		{
+			return behaviour.enabled && !behaviour.destroyed && behaviour.gameObject.activeInHierarchy;
 		}
 
 		internal static void RequestScene (int index)
